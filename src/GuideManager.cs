@@ -403,6 +403,10 @@ public class GuideManager : BaseMonoBehaviour
             Debuger.Log("[Guide Next]->" + nowGuide.next_id);
         }
 
+        if(gList == null)
+        {
+            gList = Cache.GuideList;
+        }
 
         guide info = (guide)gList[nowGuide.next_id];
 
