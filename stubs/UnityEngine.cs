@@ -317,16 +317,6 @@ namespace UnityEngine
             }
         }
 
-        internal override void destroy()
-        {
-            if (live)
-            {
-                live = false;
-                send("OnDisable");
-            }
-            base.destroy();
-        }
-
         /// <summary>
         /// Calls this script's method of that name, private ones too, where it has one.
         /// </summary>
