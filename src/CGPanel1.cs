@@ -322,7 +322,7 @@ public class CGPanel1 : MonoBehaviour
             {
                 hero4.showTalkMsg(talkMsg, !isLeft, () =>
                 {
-                    hero4.showOutScreen(isLeft, 68, callback);
+                    hero4.showOutScreen(isLeft, initY, callback);
                 }, 3, 0);
             }, 2, 0.7f);
         });
@@ -407,7 +407,7 @@ public class CGPanel1 : MonoBehaviour
 
                                         hero0.showTalkMsg(UnitySingleton<GameManager>.Instance.Language.GetString("CGPanel1.showTalkMsg5", ""), true, () => {
                                             hero0.showEmotion(BaseAvatar.Face.dian);
-                                            hero0.showOutScreen(false, 68, () => {
+                                            hero0.showOutScreen(false, initY, () => {
 
                                                 hero2.showJump(Vector2.zero, Vector2.zero);
                                                 // The jumps are staggered 0 s, 0.1 s and 0.2 s
@@ -429,7 +429,7 @@ public class CGPanel1 : MonoBehaviour
                                                              hero2.showEmotion(BaseAvatar.Face.Love);
                                                              hero4.showEmotion(BaseAvatar.Face.Angry);
                                                               hero4.showTalkMsg(UnitySingleton<GameManager>.Instance.Language.GetString("CGPanel1.showTalkMsg9", ""), false, () => {
-                                                                  hero4.showOutScreen(true, 68, () => {
+                                                                  hero4.showOutScreen(true, initY, () => {
                                                                       // The method group resolves to the parameterless
                                                                       // showHeroFallDown overload, not the five-argument
                                                                       // one.
@@ -463,12 +463,12 @@ public class CGPanel1 : MonoBehaviour
     /// </summary>
     void showHeroFallDown()
     {
-        hero2.showMoveFallDown(0, true, 68, () => {
-            hero2.showOutScreen(true, 68);
-            hero1.showMoveFallDown(0, true, 68, () => {
-                hero1.showOutScreen(true, 68);
-                hero3.showMoveFallDown(0, true, 68, () => {
-                    hero3.showOutScreen(true, 68, () => {
+        hero2.showMoveFallDown(0, true, initY, () => {
+            hero2.showOutScreen(true, initY);
+            hero1.showMoveFallDown(0, true, initY, () => {
+                hero1.showOutScreen(true, initY);
+                hero3.showMoveFallDown(0, true, initY, () => {
+                    hero3.showOutScreen(true, initY, () => {
                         MovieUtils.delayCall( hero3.gameObject,2, showStoneStand);
                     });
                 },0.6f,-hero3.transform.localPosition.x,0,0);
@@ -542,13 +542,13 @@ public class CGPanel1 : MonoBehaviour
     void showF4()
     {
         hero0 = creatHeros(heroName0);
-        hero0.showEnterScreen(true, -60, 68, () =>
+        hero0.showEnterScreen(true, -60, initY, () =>
         {
             hero0.showTalkMsg(UnitySingleton<GameManager>.Instance.Language.GetString("CGPanel1.showTalkMsg11", ""), true, null,2.5f,0);
         }, 0.9f);
         //2
         hero2 = creatHeros(heroName2);
-        hero2.showEnterScreen(true, -120, 68, null, 1);
+        hero2.showEnterScreen(true, -120, initY, null, 1);
         //1
         hero1 = creatHeros(heroName1);
         hero1.showEnterScreen(true, -180, initY, null, 1);
@@ -662,10 +662,10 @@ public class CGPanel1 : MonoBehaviour
     {
         for (int i = 0; i < heroList.Count - 1; i++)
         {
-            jumpStone((MovieAvatar)heroList[i],0.5f*i,left,68,null);
+            jumpStone((MovieAvatar)heroList[i],0.5f*i,left,initY,null);
         }
         MovieAvatar hero =(MovieAvatar)heroList[heroList.Count - 1];
-        hero.showMoveFallDown(0.5f * (heroList.Count - 1), left, 68, callback,0,0,0,0);
+        hero.showMoveFallDown(0.5f * (heroList.Count - 1), left, initY, callback,0,0,0,0);
     }
     
 
