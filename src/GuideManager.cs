@@ -61,7 +61,7 @@ public class GuideManager : BaseMonoBehaviour
 
     public void showGuide(int id)
     {
-        guide info = (guide)CacheData.Instance.GuideList[id];
+        guide info = CacheData.Instance.GuideList[id];
         showGuide(info);
     }
 
@@ -338,11 +338,11 @@ public class GuideManager : BaseMonoBehaviour
             gList = Cache.GuideList;
         }
 
-        guide_trigger info = (guide_trigger)triggerList[triggerStr];
+        guide_trigger info = triggerList[triggerStr];
 
         if (info != null)
         {
-            guide info1 = (guide)gList[info.guide_id];
+            guide info1 = gList[info.guide_id];
             Debuger.Log("[Guide trigger]-> " + triggerStr + " ");
             if (info1 != null)
             {
@@ -408,7 +408,7 @@ public class GuideManager : BaseMonoBehaviour
             gList = Cache.GuideList;
         }
 
-        guide info = (guide)gList[nowGuide.next_id];
+        guide info = gList[nowGuide.next_id];
 
         if (info != null)
         {
