@@ -484,13 +484,11 @@ public class GuideManager : BaseMonoBehaviour
 
     public void unbind(GameObject btn, int guideId = 0)
     {
-        ICollection col = btnList.Values;
-
         // Keys are collected first because removing entries while enumerating the Hashtable's
         // values would throw. Every entry for this button is removed.
         ArrayList arr = new ArrayList();
 
-        foreach (var item in col)
+        foreach (var item in btnList.Values)
         {
             GuideInfo gInfo = (GuideInfo)item;
 
@@ -502,8 +500,7 @@ public class GuideManager : BaseMonoBehaviour
 
         for (int i = 0; i < arr.Count; i++)
         {
-            int key = (int)arr[i];
-            btnList.Remove(key);
+            btnList.Remove(arr[i]);
         }
     }
 
